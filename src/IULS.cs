@@ -1,0 +1,220 @@
+using System;
+
+namespace Strain
+{
+    public class IULS
+    {
+        public static double f(
+        double ecd, double ecu, double x, double h)
+        {
+            return ecd - ecu * (h - x) / x;
+        }
+
+        public static double g(
+        double ec, double es, double br, double t,
+        double ecd, double ecu, double x, double h, double b,
+        double as2, double d2, double n, double as1, double d1,
+        double es1, double es2)
+        {
+            return
+                -(ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * (x - t) * (x - t) / (2 * x))
+               + ecd * ec * b * t * (1 + (h - x - t) / (x - t)) / 2
+               + ecd * ec * br * (h - x - t) * (h - x - t) / (2 * (h - x))
+               - (es1 * es * as1 - ecd * n * (h - x - d1) / (h - x))
+               - (es2 * es * as2 - ecu * n * (x - d2) / x);
+        }
+
+        public static double i(
+        double ec,double es,double br,double t,double Mu,
+        double ecd, double ecu, double x, double b,double h, double d1, 
+        double as2, double zs2, double d2,double n, double as1, double zs1,
+        double es2,double es1)
+        {
+            return
+                -(ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * (x - t) * (x - t) / (2 * x))
+                *(h - d1 - x / 3) 
+                +(ecd * ec * b * t * (1 + (h - x - t) / (x - t)) / 2 
+                + ecd * ec * br * (h - x - t) * (h - x - t) / (2 * (h - x))) 
+                * ((h - x) / 3 - d1)
+                + (es1 * es * as1 - ecd * n * (h - x - d1) / (h - x))* zs1
+                - (es2 * es * as2 - ecu * n * (x - d2) / x)*zs2 - Mu;
+        }
+
+        //偏微分を求める関数
+        public static double partialDerivativeToFWithRespectToEcd(double ecd, double ecu, double x, double h, double eps)
+        {
+            return (f(ecd + eps, ecu, x, h) - f(ecd, ecu, x, h)) / eps;
+        }
+
+        public static double partialDerivativeToFWithRespectToEcu(double ecd, double ecu, double x, double h, double eps)
+        {
+            return (f(ecd, ecu + eps, x, h) - f(ecd, ecu, x, h)) / eps;
+        }
+
+        public static double partialDerivativeToFWithRespectToX(double ecd, double ecu, double x, double h, double eps)
+        {
+            return (f(ecd, ecu, x + eps, h) - f(ecd, ecu, x, h)) / eps;
+        }
+
+        public static double partialDerivativeToGWithRespectToEcd(
+        double ec,double es, double br, double t,double ecd, double ecu, double x, double h, double b,
+        double as2, double d2, double n, double as1, double d1,
+        double es1, double es2,double eps)
+        {
+            return (g(ec,es,br,t,ecd + eps, ecu, x, h, b,as2, d2, n, as1, d1, es1, es2) - g(ec,es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2)) / eps;
+        }
+
+        public static double partialDerivativeToGWithRespectToEcu(
+        double ec,double es,double br, double t,double ecd, double ecu, double x, double h, double b,
+        double as2, double d2, double n, double as1, double d1,
+        double es1, double es2,double eps)
+        {
+            return (g(ec,es,br,t,ecd, ecu + eps, x, h, b,as2, d2, n, as1, d1, es1, es2) - g(ec,es,br,t,ecd, ecu, x, h, b,as2, d2, n, as1, d1, es1, es2)) / eps;
+        }
+
+        public static double partialDerivativeToGWithRespectToX(
+        double ec,double es, double br, double t,double ecd, double ecu, double x, double h, double b,
+        double as2, double d2, double n, double as1, double d1,
+        double es1, double es2,double eps)
+        {
+            return (g(ec,es,br,t,ecd, ecu, x + eps, h, b,as2, d2, n, as1, d1, es1, es2) - g(ec,es,br,t,ecd, ecu, x, h, b,as2, d2, n, as1, d1, es1, es2)) / eps;
+        }
+
+        public static double partialDerivativeToIWithRespectToEcd(
+        double ec, double es, double br, double t, double Mu,
+        double ecd, double ecu, double x, double b, double h, double d1,
+        double as2, double zs2, double d2, double n, double as1, double zs1,
+        double es1, double es2, double eps)
+        {
+            return (i(ec,es,br,t,Mu, ecd + eps, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1) - i(ec, es, br, t,Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1)) / eps;
+        }
+
+        public static double partialDerivativeToIWithRespectToEcu(
+        double ec, double es, double br, double t, double Mu,
+        double ecd, double ecu, double x, double b, double h, double d1,
+        double as2, double zs2, double d2, double n, double as1, double zs1,
+        double es2, double es1, double eps)
+        {
+            return (i(ec,es,br,t,Mu, ecd, ecu + eps, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1) - i(ec,es,br,t,Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1)) / eps;
+        }
+
+        public static double partialDerivativeToIWithRespectToX(
+        double ec,double es,double br ,double t,double Mu,
+        double ecd, double ecu, double x, double b, double h, double d1, 
+        double as2, double zs2, double d2, double n, double as1, double zs1,
+        double es1, double es2, double eps)
+        {
+            return (i(ec,es ,br, t, Mu, ecd, ecu, x + eps, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1) - i(ec, es, br, t,Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1)) / eps;
+        }
+
+        //jacobian関数
+        public static double jacobian(
+        double ec,double es,double br,double t,double Mu,
+        double ecd, double ecu, double x, double h, double b,double as2, 
+        double d2, double n, double as1, double d1,
+        double es1, double es2, double zs1, double zs2, double eps)
+        {
+            double[,] array = new double[3, 3];
+            array[0, 0] = partialDerivativeToFWithRespectToEcd(ecd, ecu, x, h, eps);
+            array[0, 1] = partialDerivativeToFWithRespectToEcu(ecd, ecu, x, h, eps);
+            array[0, 2] = partialDerivativeToFWithRespectToX(ecd, ecu, x, h, eps);
+            array[1, 0] = partialDerivativeToGWithRespectToEcd(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array[1, 1] = partialDerivativeToGWithRespectToEcu(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array[1, 2] = partialDerivativeToGWithRespectToX(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, br, t,Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
+            array[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es,br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            array[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t,Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
+
+            return NewtonRaphson.determinantsOfMatrixSize3By3(array);
+        }
+
+        //次のエッチャンガンを求める関数
+        public static double deltaEcd(
+        double ec, double es, double br, double t,double Mu,
+        double ecd, double ecu, double x, double h, double b, double as2, 
+        double d2, double n, double as1, double d1,
+        double es1, double es2, double zs1, double zs2, double eps)
+        {
+            double[,] array1 = new double[3, 3];
+            array1[0, 0] = f(ecd, ecu, x, h);
+            array1[0, 1] = partialDerivativeToFWithRespectToEcu(ecd, ecu, x, h, eps);
+            array1[0, 2] = partialDerivativeToFWithRespectToX(ecd, ecu, x, h, eps);
+            array1[1, 0] = g(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2); 
+            array1[1, 1] = partialDerivativeToGWithRespectToEcu(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array1[1, 2] = partialDerivativeToGWithRespectToX(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array1[2, 0] = i(ec, es, br, t, Mu, ecd, ecu, x, b,  h, d1,as2, zs2, d2, n, as1, zs1, es2, es1); 
+            array1[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            array1[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            return NewtonRaphson.determinantsOfMatrixSize3By3(array1)/jacobian(ec, es, br, t, Mu, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2,  zs1, zs2, eps);
+        }
+
+        public static double deltaEcu(
+        double ec, double es, double br, double t, double Mu,
+        double ecd, double ecu, double x, double h, double b, double as2, 
+        double d2, double n, double as1, double d1,
+        double es1, double es2, double zs1, double zs2, double eps)
+        {
+            double[,] array = new double[3, 3];
+            array[0, 0] = partialDerivativeToFWithRespectToEcd(ecd, ecu, x, h, eps);
+            array[0, 1] = f(ecd, ecu, x, h); 
+            array[0, 2] = partialDerivativeToFWithRespectToX(ecd, ecu, x, h, eps);
+            array[1, 0] = partialDerivativeToGWithRespectToEcd(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array[1, 1] = g(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2); 
+            array[1, 2] = partialDerivativeToGWithRespectToX(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps); 
+            array[2, 1] = i(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1); 
+            array[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
+            return NewtonRaphson.determinantsOfMatrixSize3By3(array)/jacobian(ec, es, br, t, Mu, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+        }
+
+        public static double deltaX(
+        double ec,double es,double br ,double t,double Mu,
+        double ecd, double ecu, double x, double h, double b, double as2, 
+        double d2, double n, double as1, double d1,
+        double es1, double es2, double zs1, double zs2, double eps)
+        {
+            double[,] array = new double[3, 3];
+            array[0, 0] = partialDerivativeToFWithRespectToEcd(ecd, ecu, x, h, eps);
+            array[0, 1] = partialDerivativeToFWithRespectToEcu(ecd, ecu, x, h, eps);
+            array[0, 2] = f(ecd, ecu, x, h); 
+            array[1, 0] = partialDerivativeToGWithRespectToEcd(ec,es,br,t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array[1, 1] = partialDerivativeToGWithRespectToEcu(ec, es,br,t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array[1, 2] = g(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2); 
+            array[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            array[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            array[2, 2] = i(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1);
+            return NewtonRaphson.determinantsOfMatrixSize3By3(array)/jacobian(ec, es, br, t, Mu, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+        }
+
+        public static double[] newtonRaphsonMethod(
+        double ec, double es, double br, double t, double Mu, 
+        double h, double b, double as2, 
+        double d2, double n, double as1, double d1,
+        double es1, double es2, double zs1, double zs2, double eps)
+        {
+            double[] newTonResults = new double[3];
+            double sosa = Math.Pow(10, -10);//近似計算誤差
+            double tempArrayEcd = 1;//仮のエッチダンガン
+            double tempArrayEcu = 1;//仮のエッチュウガン
+            double tempArrayX = 1;//仮のクボンセ長さ
+            double nd = tempArrayEcd - deltaEcd(ec, es, br, t, Mu,tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+            double nu = tempArrayEcu - deltaEcu(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+            double nx = tempArrayX - deltaX(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+            while (Math.Abs(nd - tempArrayEcd) > sosa || Math.Abs(nu - tempArrayEcu) > sosa || Math.Abs(nx - tempArrayX) > sosa)
+            {
+                tempArrayEcd = nd;
+                tempArrayEcu = nu;
+                tempArrayX = nx;
+                nd = tempArrayEcd - deltaEcd(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+                nu = tempArrayEcu - deltaEcu(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+                nx = tempArrayX - deltaX(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+            }
+            newTonResults[0] = nd;
+            newTonResults[1] = nu;
+            newTonResults[2] = nx;
+            return newTonResults;
+        } 
+
+    }
+
+}
