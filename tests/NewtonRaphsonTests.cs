@@ -1,0 +1,14 @@
+using Xunit;
+
+namespace Strain.Tests
+{
+    public class NewtonRaphsonTests
+    {
+        [Fact]
+        public void DeterminantOf3By3ExpandsAlongFirstRow()
+        {
+            double[,] a = { { 1, 2, 3 }, { 0, 1, 4 }, { 5, 6, 0 } };
+            Assert.Equal(1, NewtonRaphson.determinantsOfMatrixSize3By3(a), 12);
+        }
+    }
+}
