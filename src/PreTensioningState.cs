@@ -20,7 +20,7 @@ namespace Strain
         public static double i(double ecd, double ecu, double x, double b,
             double h, double d1, double as2, double zs2, double d2, double n, double as1, double zs1,
             double es2, double es1) {
-                return ecu * (x * b / 2 * (h - d1 * x / 3) + as2 * zs2 * (x - d2) * n / x)
+                return ecu * (x * b / 2 * (h - d1 - x / 3) + as2 * zs2 * (x - d2) * n / x)
                     - ecd * ((h - x) * (h - x) * b / 6 - b * (h - x) * d1 /2
                     + as1 * zs1 * n * (h - x - d1) / (h - x)) - (es2 * as2 * zs2 - es1 * as1 * zs1) * n;
         }

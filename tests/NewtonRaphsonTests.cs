@@ -10,5 +10,11 @@ namespace Strain.Tests
             double[,] a = { { 1, 2, 3 }, { 0, 1, 4 }, { 5, 6, 0 } };
             Assert.Equal(1, NewtonRaphson.determinantsOfMatrixSize3By3(a), 12);
         }
+
+        [Fact]
+        public void SolvesThePreTensioningEquations()
+        {
+            PreTensioningStateTests.AssertResultantAtTendon(NewtonRaphson.newtonRaphsonMethod(600, 300, 0, 60, 200000.0 / 30000, 1000, 60, 0.005, 0, 0, 0, 1e-8));
+        }
     }
 }
