@@ -18,7 +18,7 @@ namespace Strain
         {
             return
                 -(ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * (x - t) * (x - t) / (2 * x))
-               + ecd * ec * b * t * (1 + (h - x - t) / (x - t)) / 2
+               + ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2
                + ecd * ec * br * (h - x - t) * (h - x - t) / (2 * (h - x))
                - (es1 * es * as1 - ecd * n * (h - x - d1) / (h - x))
                - (es2 * es * as2 - ecu * n * (x - d2) / x);
@@ -33,7 +33,7 @@ namespace Strain
             return
                 -(ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * (x - t) * (x - t) / (2 * x))
                 *(h - d1 - x / 3) 
-                +(ecd * ec * b * t * (1 + (h - x - t) / (x - t)) / 2 
+                +(ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2 
                 + ecd * ec * br * (h - x - t) * (h - x - t) / (2 * (h - x))) 
                 * ((h - x) / 3 - d1)
                 + (es1 * es * as1 - ecd * n * (h - x - d1) / (h - x))* zs1
