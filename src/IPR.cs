@@ -16,12 +16,12 @@ namespace Strain
         }
         public static double g(double ec, double es, double br, double t, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2)
         {
-            double result = ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * Math.Pow(x - t, 2) / (2 * x) - (ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2 + ecd * ec * br * Math.Pow(h - x - t, 2) / (2 * (h - x))) - (es1 * es * as1 - ecd * n * (h - x - d1) / (h - x)) - (es2 * es * as2 - ecu * n * (x - d2) / x);
+            double result = ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * Math.Pow(x - t, 2) / (2 * x) - (ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2 + ecd * ec * br * Math.Pow(h - x - t, 2) / (2 * (h - x))) - (es1 * es * as1 + ecd * n * (h - x - d1) / (h - x)) - (es2 * es * as2 - ecu * n * (x - d2) / x);
             return result;
         }
         public static double i(double ec, double es, double br, double t, double ecd, double ecu, double x, double b, double h, double d1, double as2, double zs2, double d2, double n, double as1, double zs1, double es2, double es1)
         {
-            double result = (ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * Math.Pow(x - t, 2) / (2 * x)) * (h - d1 - x / 3) - (ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2 + ecd * ec * br * Math.Pow(h - x - t, 2) / (2 * (h - x))) * ((h - x) / 3 - d1) - (es1 * es * as1 - ecd * n * (h - x - d1) / (h - x)) * zs1 - (es2 * es * as2 - ecu * n * (x - d2) / x) * zs2;
+            double result = (ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * Math.Pow(x - t, 2) / (2 * x)) * (h - d1 - x / 3) - (ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2 + ecd * ec * br * Math.Pow(h - x - t, 2) / (2 * (h - x))) * ((h - x) / 3 - d1) - (es1 * es * as1 + ecd * n * (h - x - d1) / (h - x)) * zs1 - (es2 * es * as2 - ecu * n * (x - d2) / x) * zs2;
             return result;
         }
         public static double partialDerivativeToFWithRespectToEcd(double ecd, double ecu, double x, double h, double eps)

@@ -21,7 +21,7 @@ namespace Strain
                + ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2
                + ecd * ec * br * (h - x - t) * (h - x - t) / (2 * (h - x))
                - (es1 * es * as1 - ecd * n * (h - x - d1) / (h - x))
-               - (es2 * es * as2 - ecu * n * (x - d2) / x);
+               - (es2 * es * as2 + ecu * n * (x - d2) / x);
         }
 
         public static double i(
@@ -37,7 +37,7 @@ namespace Strain
                 + ecd * ec * br * (h - x - t) * (h - x - t) / (2 * (h - x))) 
                 * ((h - x) / 3 - d1)
                 + (es1 * es * as1 - ecd * n * (h - x - d1) / (h - x))* zs1
-                - (es2 * es * as2 - ecu * n * (x - d2) / x)*zs2 - Mu;
+                - (es2 * es * as2 + ecu * n * (x - d2) / x)*zs2 - Mu;
         }
 
         //偏微分を求める関数

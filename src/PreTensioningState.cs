@@ -13,7 +13,7 @@ namespace Strain
         //g
         public static double g(double ecd, double ecu, double x, double h, 
             double b, double as2, double d2, double n, double as1, double d1, double es1, double es2) {
-                return ecu * (x * b / 2 + as2 * n * (x - d2) / x) - ecd * ((h - x) * b / 2 - as1 * (h - x - d1) * n / (h - x))
+                return ecu * (x * b / 2 + as2 * n * (x - d2) / x) - ecd * ((h - x) * b / 2 + as1 * (h - x - d1) * n / (h - x))
                     - (es2 * as2 + es1 * as1) * n;
         }
         //i
@@ -22,7 +22,7 @@ namespace Strain
             double es2, double es1) {
                 return ecu * (x * b / 2 * (h - d1 - x / 3) + as2 * zs2 * (x - d2) * n / x)
                     - ecd * ((h - x) * (h - x) * b / 6 - b * (h - x) * d1 /2
-                    + as1 * zs1 * n * (h - x - d1) / (h - x)) - (es2 * as2 * zs2 - es1 * as1 * zs1) * n;
+                    - as1 * zs1 * n * (h - x - d1) / (h - x)) - (es2 * as2 * zs2 - es1 * as1 * zs1) * n;
         }
 
         //Partialderivative f'(Ed;Eu;x) w.r.t. Ed

@@ -16,12 +16,12 @@ namespace Strain
         }
         public static double g(double ec, double es, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2)
         {
-            double result = (ecu * ec * x * b / 2) - (ecd * ec * (h - x) * b / 2) - as2 * es * (es2 + ecu * (x - d2) / x) - as1 * es * (es1 + ecd * (h - x - d1) / (h - x));
+            double result = (ecu * ec * x * b / 2) - (ecd * ec * (h - x) * b / 2) - as2 * es * (es2 - ecu * (x - d2) / x) - as1 * es * (es1 + ecd * (h - x - d1) / (h - x));
             return result;
         }
         public static double i(double ec, double es, double Mu, double ecd, double ecu, double x, double b, double h, double d1, double as2, double zs2, double d2, double n, double as1, double zs1, double es2, double es1)
         {
-            double result = (ecu * ec * x * b / 2) * (h - d1 - x / 3) - (ecd * ec * b * (h - x) / 2) * ((h - x) / 3 - d1) + ((es1 + ecd * (h - x - d1) / (h - x)) * es * as1 * zs1) - (es2 + ecu * (x - d2) / x) * es * as2 * zs2 - Mu;
+            double result = (ecu * ec * x * b / 2) * (h - d1 - x / 3) - (ecd * ec * b * (h - x) / 2) * ((h - x) / 3 - d1) + ((es1 + ecd * (h - x - d1) / (h - x)) * es * as1 * zs1) - (es2 - ecu * (x - d2) / x) * es * as2 * zs2 - Mu;
             return result;
         }
         public static double partialDerivativeToFWithRespectToEcd(double ecd, double ecu, double x, double h, double eps)

@@ -14,7 +14,7 @@ namespace Strain.Tests
         [Fact]
         public void SolvesThePreTensioningEquations()
         {
-            PreTensioningStateTests.AssertResultantAtTendon(NewtonRaphson.newtonRaphsonMethod(600, 300, 0, 60, 200000.0 / 30000, 1000, 60, 0.005, 0, 0, 0, 1e-8));
+            PreTensioningStateTests.AssertTransformedSection(NewtonRaphson.newtonRaphsonMethod(600, 300, 0, 60, 200000.0 / 30000, 1000, 60, 0.005, 0, 0, 0, 1e-8), 0);
         }
     }
 }
