@@ -194,6 +194,7 @@ namespace Strain
         {
             double[] newTonResults = new double[3];
             double sosa = Math.Pow(10, -10);//近似計算誤差
+            int iterations = 0;
             double tempArrayEcd = 1;//仮のエッチダンガン
             double tempArrayEcu = 1;//仮のエッチュウガン
             double tempArrayX = 1;//仮のクボンセ長さ
@@ -202,6 +203,7 @@ namespace Strain
             double nx = tempArrayX - deltaX(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
             while (Math.Abs(nd - tempArrayEcd) > sosa || Math.Abs(nu - tempArrayEcu) > sosa || Math.Abs(nx - tempArrayX) > sosa)
             {
+                if (++iterations > 1000) throw new ArithmeticException("Newton-Raphson did not converge in 1000 iterations");
                 tempArrayEcd = nd;
                 tempArrayEcu = nu;
                 tempArrayX = nx;

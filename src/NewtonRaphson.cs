@@ -157,6 +157,7 @@ namespace Strain
         {
             double[] tempEds = new double[3];
             double error = Math.Pow(10, -10);
+            int iterations = 0;
             double ecd = 1.0;
             double ecu = 1.0;
             double x = 1.0; // avoid /0 error
@@ -166,6 +167,7 @@ namespace Strain
 
             while (Math.Abs(eCurrent - ecd) > error || Math.Abs(uCurrent - ecu) > error || Math.Abs(xCurrent - x) > error)
             {
+                if (++iterations > 1000) throw new ArithmeticException("Newton-Raphson did not converge in 1000 iterations");
                 ecd = eCurrent;
                 ecu = uCurrent;
                 x = xCurrent;

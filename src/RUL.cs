@@ -133,6 +133,7 @@ namespace Strain
         {
             double[] ecdcux = new double[3];
             double condition = Math.Pow(10, -10);
+            int iterations = 0;
             double ecd1 = 1;
             double ecu1 = 1;
             double x1 = 1;
@@ -142,6 +143,7 @@ namespace Strain
 
             while (Math.Abs(ecd2 - ecd1) > condition | Math.Abs(ecu2 - ecu1) > condition | Math.Abs(x2 - x1) > condition)
             {
+                if (++iterations > 1000) throw new ArithmeticException("Newton-Raphson did not converge in 1000 iterations");
                 ecd1 = ecd2;
                 ecu1 = ecu2;
                 x1 = x2;

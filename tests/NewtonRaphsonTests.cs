@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Strain.Tests
@@ -15,6 +16,12 @@ namespace Strain.Tests
         public void SolvesThePreTensioningEquations()
         {
             PreTensioningStateTests.AssertTransformedSection(NewtonRaphson.newtonRaphsonMethod(600, 300, 0, 60, 200000.0 / 30000, 1000, 60, 0.005, 0, 0, 0, 1e-8), 0);
+        }
+
+        [Fact]
+        public void EqualTendonsAtEqualCoverStopWithAnError()
+        {
+            Assert.Throws<ArithmeticException>(() => NewtonRaphson.newtonRaphsonMethod(600, 300, 1000, 60, 200000.0 / 30000, 1000, 60, 0.005, 0.005, 0, 480, 1e-8));
         }
     }
 }

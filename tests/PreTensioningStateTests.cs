@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Strain.Tests
@@ -23,6 +24,13 @@ namespace Strain.Tests
         public void TendonForceActsOnTransformedSection(double as2)
         {
             AssertTransformedSection(PreTensioningState.newtonRaphsonMethod(600, 300, as2, 60, 200000.0 / 30000, 1000, 60, 0.005, 0, 0, 480, 1e-8), as2);
+        }
+
+        [Fact]
+        public void EqualTendonsAtEqualCoverStopWithAnError()
+        {
+            // the section is compressed evenly: no neutral axis for x to converge to
+            Assert.Throws<ArithmeticException>(() => PreTensioningState.newtonRaphsonMethod(600, 300, 1000, 60, 200000.0 / 30000, 1000, 60, 0.005, 0.005, 0, 480, 1e-8));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Strain.Tests
@@ -18,6 +19,13 @@ namespace Strain.Tests
             Assert.Equal(x, r[2], 7);
             Assert.Equal(Mu * x / (ec * I), r[1], 10);
             Assert.Equal(Mu * (h - x) / (ec * I), r[0], 10);
+        }
+
+        [Fact]
+        public void EqualTendonsAtEqualCoverWithoutMomentStopWithAnError()
+        {
+            // the section is compressed evenly: no neutral axis for x to converge to
+            Assert.Throws<ArithmeticException>(() => RUL.newtonRaphsonMethod(30000, 200000, 0, 600, 300, 1000, 60, 200000.0 / 30000, 1000, 60, 0.005, 0.005, 0, 480, 1e-8));
         }
     }
 }
