@@ -144,7 +144,7 @@ namespace Strain
             array1[1, 2] = partialDerivativeToGWithRespectToX(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
             array1[2, 0] = i(ec, es, br, t, Mu, ecd, ecu, x, b,  h, d1,as2, zs2, d2, n, as1, zs1, es2, es1); 
             array1[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
-            array1[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            array1[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
             return NewtonRaphson.determinantsOfMatrixSize3By3(array1)/jacobian(ec, es, br, t, Mu, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2,  zs1, zs2, eps);
         }
 
@@ -180,7 +180,7 @@ namespace Strain
             array[1, 0] = partialDerivativeToGWithRespectToEcd(ec,es,br,t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
             array[1, 1] = partialDerivativeToGWithRespectToEcu(ec, es,br,t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
             array[1, 2] = g(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2); 
-            array[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            array[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
             array[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
             array[2, 2] = i(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1);
             return NewtonRaphson.determinantsOfMatrixSize3By3(array)/jacobian(ec, es, br, t, Mu, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);

@@ -113,7 +113,7 @@ namespace Strain
             temp[1, 2] = partialDerivativeToGWithRespectToX(ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
             temp[2, 0] = PreTensioningState.i(ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1);
             temp[2, 1] = partialDerivativeToIWithRespectToEcu(ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
-            temp[2, 2] = partialDerivativeToIWithRespectToX(ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            temp[2, 2] = partialDerivativeToIWithRespectToX(ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
             return (determinantsOfMatrixSize3By3(temp) / jacobian(ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps));
         }
 
@@ -145,7 +145,7 @@ namespace Strain
             temp[1, 0] = partialDerivativeToGWithRespectToEcd(ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
             temp[1, 1] = partialDerivativeToGWithRespectToEcu(ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
             temp[1, 2] = PreTensioningState.g(ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2);
-            temp[2, 0] = partialDerivativeToIWithRespectToEcd(ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            temp[2, 0] = partialDerivativeToIWithRespectToEcd(ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
             temp[2, 1] = partialDerivativeToIWithRespectToEcu(ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
             temp[2, 2] = PreTensioningState.i(ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1);
             return (determinantsOfMatrixSize3By3(temp) / jacobian(ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps));

@@ -95,7 +95,7 @@ namespace Strain
             matrix[1, 2] = partialDerivativeToGWithRespectToX(ec, es, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
             matrix[2, 0] = i(ec, es, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1);
             matrix[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
-            matrix[2, 2] = partialDerivativeToIWithRespectToX(ec, es, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            matrix[2, 2] = partialDerivativeToIWithRespectToX(ec, es, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
             double result = NewtonRaphson.determinantsOfMatrixSize3By3(matrix) / jacobian(ec, es, Mu, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
             return result;
         }
@@ -123,7 +123,7 @@ namespace Strain
             matrix[1, 0] = partialDerivativeToGWithRespectToEcd(ec, es, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
             matrix[1, 1] = partialDerivativeToGWithRespectToEcu(ec, es, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
             matrix[1, 2] = g(ec, es, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2);
-            matrix[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            matrix[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
             matrix[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
             matrix[2, 2] = i(ec, es, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1);
             double result = NewtonRaphson.determinantsOfMatrixSize3By3(matrix) / jacobian(ec, es, Mu, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
