@@ -11,63 +11,51 @@ namespace Strain
         }
         public static double f(double ecd, double ecu, double x, double h)
         {
-            double result = ecd - ecu * (h - x) / x;
-            return result;
+            return ecd - ecu * (h - x) / x;
         }
         public static double g(double ec, double es, double br, double t, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2)
         {
-            double result = ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * Math.Pow(x - t, 2) / (2 * x) - (ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2 + ecd * ec * br * Math.Pow(h - x - t, 2) / (2 * (h - x))) - (es1 * es * as1 + ecd * n * (h - x - d1) / (h - x)) - (es2 * es * as2 - ecu * n * (x - d2) / x);
-            return result;
+            return ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * Math.Pow(x - t, 2) / (2 * x) - (ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2 + ecd * ec * br * Math.Pow(h - x - t, 2) / (2 * (h - x))) - (es1 * es * as1 + ecd * n * (h - x - d1) / (h - x)) - (es2 * es * as2 - ecu * n * (x - d2) / x);
         }
         public static double i(double ec, double es, double br, double t, double ecd, double ecu, double x, double b, double h, double d1, double as2, double zs2, double d2, double n, double as1, double zs1, double es2, double es1)
         {
-            double result = (ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * Math.Pow(x - t, 2) / (2 * x)) * (h - d1 - x / 3) - (ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2 + ecd * ec * br * Math.Pow(h - x - t, 2) / (2 * (h - x))) * ((h - x) / 3 - d1) - (es1 * es * as1 + ecd * n * (h - x - d1) / (h - x)) * zs1 - (es2 * es * as2 - ecu * n * (x - d2) / x) * zs2;
-            return result;
+            return (ecu * ec * b * t * (1 + (x - t) / x) / 2 + ecu * ec * br * Math.Pow(x - t, 2) / (2 * x)) * (h - d1 - x / 3) - (ecd * ec * b * t * (1 + (h - x - t) / (h - x)) / 2 + ecd * ec * br * Math.Pow(h - x - t, 2) / (2 * (h - x))) * ((h - x) / 3 - d1) - (es1 * es * as1 + ecd * n * (h - x - d1) / (h - x)) * zs1 - (es2 * es * as2 - ecu * n * (x - d2) / x) * zs2;
         }
         public static double partialDerivativeToFWithRespectToEcd(double ecd, double ecu, double x, double h, double eps)
         {
-            double result = (f(ecd + eps, ecu, x, h) - f(ecd, ecu, x, h)) / eps;
-            return result;
+            return (f(ecd + eps, ecu, x, h) - f(ecd, ecu, x, h)) / eps;
         }
         public static double partialDerivativeToFWithRespectToEcu(double ecd, double ecu, double x, double h, double eps)
         {
-            double result = (f(ecd, ecu + eps, x, h) - f(ecd, ecu, x, h)) / eps;
-            return result;
+            return (f(ecd, ecu + eps, x, h) - f(ecd, ecu, x, h)) / eps;
         }
         public static double partialDerivativeToFWithRespectToX(double ecd, double ecu, double x, double h, double eps)
         {
-            double result = (f(ecd, ecu, x + eps, h) - f(ecd, ecu, x, h)) / eps;
-            return result;
+            return (f(ecd, ecu, x + eps, h) - f(ecd, ecu, x, h)) / eps;
         }
         public static double partialDerivativeToGWithRespectToEcd(double ec, double es, double br, double t, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2, double eps)
         {
-            double result = (g(ec, es, br, t, ecd + eps, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2) - g(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2)) / eps;
-            return result;
+            return (g(ec, es, br, t, ecd + eps, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2) - g(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2)) / eps;
         }
         public static double partialDerivativeToGWithRespectToEcu(double ec, double es, double br, double t, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2, double eps)
         {
-            double result = (g(ec, es, br, t, ecd, ecu + eps, x, h, b, as2, d2, n, as1, d1, es1, es2) - g(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2)) / eps;
-            return result;
+            return (g(ec, es, br, t, ecd, ecu + eps, x, h, b, as2, d2, n, as1, d1, es1, es2) - g(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2)) / eps;
         }
         public static double partialDerivativeToGWithRespectToX(double ec, double es, double br, double t, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2, double eps)
         {
-            double result = (g(ec, es, br, t, ecd, ecu, x + eps, h, b, as2, d2, n, as1, d1, es1, es2) - g(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2)) / eps;
-            return result;
+            return (g(ec, es, br, t, ecd, ecu, x + eps, h, b, as2, d2, n, as1, d1, es1, es2) - g(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2)) / eps;
         }
         public static double partialDerivativeToIWithRespectToEcd(double ec, double es, double br, double t, double ecd, double ecu, double x, double b, double h, double d1, double as2, double zs2, double d2, double n, double as1, double zs1, double es1, double es2, double eps)
         {
-            double result = (i(ec, es, br, t, ecd + eps, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1) - i(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1)) / eps;
-            return result;
+            return (i(ec, es, br, t, ecd + eps, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1) - i(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1)) / eps;
         }
         public static double partialDerivativeToIWithRespectToEcu(double ec, double es, double br, double t, double ecd, double ecu, double x, double b, double h, double d1, double as2, double zs2, double d2, double n, double as1, double zs1, double es2, double es1, double eps)
         {
-            double result = (i(ec, es, br, t, ecd, ecu + eps, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1) - i(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1)) / eps;
-            return result;
+            return (i(ec, es, br, t, ecd, ecu + eps, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1) - i(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1)) / eps;
         }
         public static double partialDerivativeToIWithRespectToX(double ec, double es, double br, double t, double ecd, double ecu, double x, double b, double h, double d1, double as2, double zs2, double d2, double n, double as1, double zs1, double es1, double es2, double eps)
         {
-            double result = (i(ec, es, br, t, ecd, ecu, x + eps, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1) - i(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1)) / eps;
-            return result;
+            return (i(ec, es, br, t, ecd, ecu, x + eps, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1) - i(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1)) / eps;
         }
         public static double jacobian(double ec, double es, double br, double t, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2, double zs1, double zs2, double eps)
         {
@@ -81,8 +69,7 @@ namespace Strain
             matrix[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
             matrix[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
             matrix[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
-            double result = NewtonRaphson.determinantsOfMatrixSize3By3(matrix);
-            return result;
+            return NewtonRaphson.determinantsOfMatrixSize3By3(matrix);
         }
         public static double deltaEcd(double ec, double es, double br, double t, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2, double zs1, double zs2, double eps)
         {
@@ -96,8 +83,7 @@ namespace Strain
             matrix[2, 0] = i(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1);
             matrix[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
             matrix[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
-            double result = NewtonRaphson.determinantsOfMatrixSize3By3(matrix) / jacobian(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
-            return result;
+            return NewtonRaphson.determinantsOfMatrixSize3By3(matrix) / jacobian(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
         }
         public static double deltaEcu(double ec, double es, double br, double t, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2, double zs1, double zs2, double eps)
         {
@@ -111,8 +97,7 @@ namespace Strain
             matrix[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
             matrix[2, 1] = i(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1);
             matrix[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
-            double result = NewtonRaphson.determinantsOfMatrixSize3By3(matrix) / jacobian(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
-            return result;
+            return NewtonRaphson.determinantsOfMatrixSize3By3(matrix) / jacobian(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
         }
         public static double deltaX(double ec, double es, double br, double t, double ecd, double ecu, double x, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2, double zs1, double zs2, double eps)
         {
@@ -126,8 +111,7 @@ namespace Strain
             matrix[2, 0] = partialDerivativeToIWithRespectToEcd(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
             matrix[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
             matrix[2, 2] = i(ec, es, br, t, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1);
-            double result = NewtonRaphson.determinantsOfMatrixSize3By3(matrix) / jacobian(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
-            return result;
+            return NewtonRaphson.determinantsOfMatrixSize3By3(matrix) / jacobian(ec, es, br, t, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
         }
         public static double[] newtonRaphsonMethod(double ec, double es, double br, double t, double h, double b, double as2, double d2, double n, double as1, double d1, double es1, double es2, double zs1, double zs2, double eps)
         {
