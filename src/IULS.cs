@@ -128,7 +128,7 @@ namespace Strain
             return NewtonRaphson.determinantsOfMatrixSize3By3(array);
         }
 
-        //次のエッチャンガンを求める関数
+        //ひずみと中立軸深さの修正量を求める関数
         public static double deltaEcd(
         double ec, double es, double br, double t,double Mu,
         double ecd, double ecu, double x, double h, double b, double as2, 
@@ -192,29 +192,29 @@ namespace Strain
         double d2, double n, double as1, double d1,
         double es1, double es2, double zs1, double zs2, double eps)
         {
-            double[] newTonResults = new double[3];
-            double sosa = Math.Pow(10, -10);//近似計算誤差
+            double[] ecdcux = new double[3];
+            double condition = Math.Pow(10, -10);//近似計算誤差
             int iterations = 0;
-            double tempArrayEcd = 1;//仮のエッチダンガン
-            double tempArrayEcu = 1;//仮のエッチュウガン
-            double tempArrayX = 1;//仮のクボンセ長さ
-            double nd = tempArrayEcd - deltaEcd(ec, es, br, t, Mu,tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
-            double nu = tempArrayEcu - deltaEcu(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
-            double nx = tempArrayX - deltaX(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
-            while (Math.Abs(nd - tempArrayEcd) > sosa || Math.Abs(nu - tempArrayEcu) > sosa || Math.Abs(nx - tempArrayX) > sosa)
+            double ecd1 = 1;//仮の下縁ひずみ
+            double ecu1 = 1;//仮の上縁ひずみ
+            double x1 = 1;//仮の中立軸深さ
+            double ecd2 = ecd1 - deltaEcd(ec, es, br, t, Mu,ecd1, ecu1, x1, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+            double ecu2 = ecu1 - deltaEcu(ec, es, br, t, Mu, ecd1, ecu1, x1, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+            double x2 = x1 - deltaX(ec, es, br, t, Mu, ecd1, ecu1, x1, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+            while (Math.Abs(ecd2 - ecd1) > condition || Math.Abs(ecu2 - ecu1) > condition || Math.Abs(x2 - x1) > condition)
             {
                 if (++iterations > 1000) throw new ArithmeticException("Newton-Raphson did not converge in 1000 iterations");
-                tempArrayEcd = nd;
-                tempArrayEcu = nu;
-                tempArrayX = nx;
-                nd = tempArrayEcd - deltaEcd(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
-                nu = tempArrayEcu - deltaEcu(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
-                nx = tempArrayX - deltaX(ec, es, br, t, Mu, tempArrayEcd, tempArrayEcu, tempArrayX, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+                ecd1 = ecd2;
+                ecu1 = ecu2;
+                x1 = x2;
+                ecd2 = ecd1 - deltaEcd(ec, es, br, t, Mu, ecd1, ecu1, x1, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+                ecu2 = ecu1 - deltaEcu(ec, es, br, t, Mu, ecd1, ecu1, x1, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
+                x2 = x1 - deltaX(ec, es, br, t, Mu, ecd1, ecu1, x1, h, b, as2, d2, n, as1, d1, es1, es2, zs1, zs2, eps);
             }
-            newTonResults[0] = nd;
-            newTonResults[1] = nu;
-            newTonResults[2] = nx;
-            return newTonResults;
+            ecdcux[0] = ecd2;
+            ecdcux[1] = ecu2;
+            ecdcux[2] = x2;
+            return ecdcux;
         } 
 
     }
