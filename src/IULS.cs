@@ -135,17 +135,17 @@ namespace Strain
         double d2, double n, double as1, double d1,
         double es1, double es2, double zs1, double zs2, double eps)
         {
-            double[,] array1 = new double[3, 3];
-            array1[0, 0] = f(ecd, ecu, x, h);
-            array1[0, 1] = partialDerivativeToFWithRespectToEcu(ecd, ecu, x, h, eps);
-            array1[0, 2] = partialDerivativeToFWithRespectToX(ecd, ecu, x, h, eps);
-            array1[1, 0] = g(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2); 
-            array1[1, 1] = partialDerivativeToGWithRespectToEcu(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
-            array1[1, 2] = partialDerivativeToGWithRespectToX(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
-            array1[2, 0] = i(ec, es, br, t, Mu, ecd, ecu, x, b,  h, d1,as2, zs2, d2, n, as1, zs1, es2, es1); 
-            array1[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
-            array1[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
-            return NewtonRaphson.determinantsOfMatrixSize3By3(array1)/jacobian(ec, es, br, t, Mu, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2,  zs1, zs2, eps);
+            double[,] array = new double[3, 3];
+            array[0, 0] = f(ecd, ecu, x, h);
+            array[0, 1] = partialDerivativeToFWithRespectToEcu(ecd, ecu, x, h, eps);
+            array[0, 2] = partialDerivativeToFWithRespectToX(ecd, ecu, x, h, eps);
+            array[1, 0] = g(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2); 
+            array[1, 1] = partialDerivativeToGWithRespectToEcu(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array[1, 2] = partialDerivativeToGWithRespectToX(ec, es, br, t,ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2, eps);
+            array[2, 0] = i(ec, es, br, t, Mu, ecd, ecu, x, b,  h, d1,as2, zs2, d2, n, as1, zs1, es2, es1); 
+            array[2, 1] = partialDerivativeToIWithRespectToEcu(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es2, es1, eps);
+            array[2, 2] = partialDerivativeToIWithRespectToX(ec, es, br, t, Mu, ecd, ecu, x, b, h, d1, as2, zs2, d2, n, as1, zs1, es1, es2, eps);
+            return NewtonRaphson.determinantsOfMatrixSize3By3(array)/jacobian(ec, es, br, t, Mu, ecd, ecu, x, h, b, as2, d2, n, as1, d1, es1, es2,  zs1, zs2, eps);
         }
 
         public static double deltaEcu(
